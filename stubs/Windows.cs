@@ -543,7 +543,7 @@ internal partial class Module1
   private static string Describe(Window window)
   {
     tagRECT r = window.Rect;
-    return (window.Kind == 0 ? window.Name : $"  {window.Id} {CRuntimeClass.Kinds[window.Kind]}")
+    return (window.Kind == 0 ? window.Name + ":" : $"  {window.Id} {CRuntimeClass.Kinds[window.Kind]}")
       + $" {(window.Shown ? "shown" : "hidden")} check={window.Check} rect={r.left},{r.top},{r.right},{r.bottom}"
       + $" scroll={window.ScrollBars} text=\"{window.Text}\""
       + string.Concat(window.Kept.Select(kept => $" {kept.Key.Item1}:{kept.Value.Item1},{kept.Value.Item2}"));
