@@ -145,47 +145,21 @@ internal partial class Module1
 
   internal static unsafe CRuntimeClass* bwq() => Module1.splitterViewClass;
 
-  internal static unsafe MyThreadListView* bev(MyThreadListView* view)
+  /// <summary>A new object of an own class: zeroed, with its class at +0.</summary>
+  internal static unsafe T* New<T>(CRuntimeClass* runtimeClass) where T : unmanaged
   {
-    *(int*) view = (int) Module1.bse();
-    return view;
+    return Module1.Construct((T*) Module1.@new((uint) sizeof(T)), runtimeClass);
   }
 
-  internal static unsafe CSplitterView* bhv(CSplitterView* view)
+  private static unsafe T* Construct<T>(T* memory, CRuntimeClass* runtimeClass) where T : unmanaged
   {
-    *(int*) view = (int) Module1.bwq();
-    return view;
+    *(int*) memory = (int) runtimeClass;
+    return memory;
   }
 
-  internal static unsafe MyOnTopToolBar* ToolBarConstruct(MyOnTopToolBar* toolBar)
-  {
-    *(int*) toolBar = (int) Module1.bvc();
-    return toolBar;
-  }
+  internal static unsafe MyThreadListView* bev(MyThreadListView* view) => Module1.Construct(view, Module1.bse());
 
-  internal static unsafe SetSystemini* SetSysteminiConstruct(SetSystemini* dialog)
-  {
-    *(int*) dialog = (int) Module1.setSysteminiClass;
-    return dialog;
-  }
-
-  internal static unsafe RegisterMySoft* RegisterMySoftConstruct(RegisterMySoft* dialog)
-  {
-    *(int*) dialog = (int) Module1.brk();
-    return dialog;
-  }
-
-  internal static unsafe SaveEmail* SaveEmailConstruct(SaveEmail* dialog)
-  {
-    *(int*) dialog = (int) Module1.saveEmailClass;
-    return dialog;
-  }
-
-  internal static unsafe CMySplitter* SplitterConstruct(CMySplitter* splitter)
-  {
-    *(int*) splitter = (int) Module1.splitterClass;
-    return splitter;
-  }
+  internal static unsafe CSplitterView* bhv(CSplitterView* view) => Module1.Construct(view, Module1.bwq());
 
   /// <summary>The records are 4-byte values, copied as SerializePointerElements copies pointers.</summary>
   internal static unsafe void bmt(CArchive* ar, int pElements, int nCount)

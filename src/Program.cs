@@ -53,10 +53,9 @@ internal partial class Module1
 
   internal static unsafe int Main(string[] args)
   {
-    CMainFrame* frame = (CMainFrame*) Module1.@new((uint) sizeof(CMainFrame));
-    *(int*) frame = (int) Module1.mainFrameClass;
-    MyOnTopToolBar* toolBar = Module1.ToolBarConstruct((MyOnTopToolBar*) Module1.@new((uint) sizeof(MyOnTopToolBar)));
-    CMySplitter* splitter = Module1.SplitterConstruct((CMySplitter*) Module1.@new((uint) sizeof(CMySplitter)));
+    CMainFrame* frame = Module1.New<CMainFrame>(Module1.mainFrameClass);
+    MyOnTopToolBar* toolBar = Module1.New<MyOnTopToolBar>(Module1.bvc());
+    CMySplitter* splitter = Module1.New<CMySplitter>(Module1.splitterClass);
     CFormView* list = (CFormView*) ((delegate* <CObject*>) Module1.ThreadListViewGetRuntimeClass()->m_pfnCreateObject)();
     CFormView* view = (CFormView*) ((delegate* <CObject*>) Module1.SplitterViewGetRuntimeClass()->m_pfnCreateObject)();
     fixed (byte* mainName = "main"u8, toolBarName = "toolbar"u8, splitterName = "splitter"u8, listName = "list"u8, viewName = "view"u8,
@@ -69,9 +68,9 @@ internal partial class Module1
       Module1.CWndCreate((CWnd*) splitter, (sbyte*) splitterName, (CWnd*) frame);
       Module1.bvr(list, null, (sbyte*) listName, 0U, null, (CWnd*) splitter, 0U, null);
       Module1.bvr(view, null, (sbyte*) viewName, 0U, null, (CWnd*) splitter, 0U, null);
-      Module1.CWndCreate((CWnd*) Module1.SetSysteminiConstruct((SetSystemini*) Module1.@new((uint) sizeof(SetSystemini))), (sbyte*) settingsName, (CWnd*) frame);
-      Module1.CWndCreate((CWnd*) Module1.RegisterMySoftConstruct((RegisterMySoft*) Module1.@new((uint) sizeof(RegisterMySoft))), (sbyte*) registerName, (CWnd*) frame);
-      Module1.CWndCreate((CWnd*) Module1.SaveEmailConstruct((SaveEmail*) Module1.@new((uint) sizeof(SaveEmail))), (sbyte*) saveName, (CWnd*) frame);
+      Module1.CWndCreate((CWnd*) Module1.New<SetSystemini>(Module1.setSysteminiClass), (sbyte*) settingsName, (CWnd*) frame);
+      Module1.CWndCreate((CWnd*) Module1.New<RegisterMySoft>(Module1.brk()), (sbyte*) registerName, (CWnd*) frame);
+      Module1.CWndCreate((CWnd*) Module1.New<SaveEmail>(Module1.saveEmailClass), (sbyte*) saveName, (CWnd*) frame);
     }
     Module1.bvy((CWnd*) frame, 1);
     Module1.bvy((CWnd*) toolBar, 1);

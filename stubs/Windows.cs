@@ -27,8 +27,7 @@ internal struct tagCREATESTRUCTA { }
 
 internal struct CPoint
 {
-  internal int x;
-  internal int y;
+  internal int x, y;
 }
 
 internal struct tagRECT
@@ -42,8 +41,6 @@ internal struct tagMSG
   internal uint message;
   internal uint wParam;
   internal int lParam;
-  internal uint time;
-  internal CPoint pt;
 }
 
 internal unsafe struct CDataExchange
