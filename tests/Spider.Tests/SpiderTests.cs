@@ -165,8 +165,8 @@ public unsafe class SpiderTests
   [InlineData("settings", 1028, 1031, 1033)]
   public void ExclusiveChecksClearTheOthers(string w, int first, int second, int third)
   {
-    string[] screens = Screens(Run($"show {w} 1\nclick {w} {first}\nclick {w} {second}\nscreen {w}\nclick {w} {second}\nscreen {w}\n"), w);
-    Assert.Equal(["010", "000"], screens.Select(screen => Checks(screen, first, second, third)));
+    string input = $"show {w} 1\nclick {w} {first}\n" + string.Concat(new[] { second, third, first, first }.Select(id => $"click {w} {id}\nscreen {w}\n"));
+    Assert.Equal(["010", "001", "100", "000"], Screens(Run(input), w).Select(screen => Checks(screen, first, second, third)));
   }
 
   [Fact]
