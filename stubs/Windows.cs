@@ -134,6 +134,8 @@ internal sealed unsafe class Window
   internal readonly List<Window> Controls = [];
   // The last wParam and lParam of each message kept; LVM_SETCOLUMNWIDTH is kept per column.
   internal readonly SortedDictionary<(uint, uint), (uint, int)> Kept = new();
+
+  internal Window Control(int id) => this.Controls.Find(c => c.Id == id);
 }
 
 internal partial class Module1
@@ -317,7 +319,7 @@ internal partial class Module1
   {
     lock (WindowLock)
     {
-      Window control = Module1.WindowOf(window)?.Controls.Find(c => c.Id == nID);
+      Window control = Module1.WindowOf(window)?.Control(nID);
       return control == null ? null : control.Object;
     }
   }
@@ -397,7 +399,7 @@ internal partial class Module1
 
   private static unsafe Window DialogControl(CDataExchange* pDX, int nIDC)
   {
-    return Module1.WindowOf(pDX->m_pDlgWnd).Controls.Find(c => c.Id == nIDC);
+    return Module1.WindowOf(pDX->m_pDlgWnd).Control(nIDC);
   }
 
   internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, ATL.y* value)
@@ -497,7 +499,7 @@ internal partial class Module1
   {
     string Word(int i) => i < words.Length ? words[i] : throw new FormatException("a word is missing");
     int Number(int i) => int.Parse(Word(i));
-    Window Control(Window window) => window.Controls.Find(c => c.Id == Number(2)) ?? throw new KeyNotFoundException($"no control {Word(2)}");
+    Window Control(Window window) => window.Control(Number(2)) ?? throw new KeyNotFoundException($"no control {Word(2)}");
     Window target;
     lock (WindowLock)
       target = WindowsByName.GetValueOrDefault(Word(1)) ?? throw new KeyNotFoundException($"no window {Word(1)}");

@@ -130,7 +130,7 @@ public unsafe class SpiderTests
     Assert.Equal(("hello", 5000, 1), (Text(toolBar + 240), *(int*) (toolBar + 532), *(int*) (toolBar + 512)));
     *(int*) (toolBar + 532) = 77;
     Module1.brb((CWnd*) toolBar, 0);
-    Assert.Equal("77", Module1.WindowsByName["toolbar"].Controls.Find(c => c.Id == 1001).Text);
+    Assert.Equal("77", Module1.WindowsByName["toolbar"].Control(1001).Text);
 
     string output = Run("type toolbar 1001 10000001\nclick toolbar 1022\ntype toolbar 1001 ten\nclick toolbar 1022\n");
     Assert.Contains("MessageBox: Enter an integer between -1 and 10000000.", output);
@@ -173,10 +173,10 @@ public unsafe class SpiderTests
   public void ToolBarForwardsItsInputToTheMainFrame()
   {
     string output = Run("type toolbar 1001 x\nclick toolbar 1022\nmouse view 1 1\n");
-    List<Window> controls = Module1.WindowsByName["toolbar"].Controls;
+    Window toolBar = Module1.WindowsByName["toolbar"];
     Assert.Equal(
-      $"\ntoolbar forwarded message 12 for window {controls.Find(c => c.Id == 1001).Handle}\n"
-        + $"toolbar forwarded message 245 for window {controls.Find(c => c.Id == 1022).Handle}\nMessageBox: Enter an integer.\n",
+      $"\ntoolbar forwarded message 12 for window {toolBar.Control(1001).Handle}\n"
+        + $"toolbar forwarded message 245 for window {toolBar.Control(1022).Handle}\nMessageBox: Enter an integer.\n",
       output);
   }
   [Fact]
