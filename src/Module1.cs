@@ -336,7 +336,6 @@ internal partial class Module1
   internal static unsafe void SplitterOnMouse(CMySplitter* splitter, uint nFlags, CPoint point)
   {
     Module1.brq((CWnd*) splitter);
-    Module1.brq((CWnd*) splitter);
   }
 
   /// <summary>
