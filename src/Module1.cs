@@ -17,11 +17,11 @@ internal partial class Module1
     DDX_Check((CDataExchange*) pDX, 1038, (int*) ((nint) toolBar + 520));
     DDX_Text((CDataExchange*) pDX, 1003, (ATL.y*) ((nint) toolBar + 524));
     DDX_Text((CDataExchange*) pDX, 1002, (ATL.y*) ((nint) toolBar + 528));
-    MyOnTopToolBar* limitField = (MyOnTopToolBar*) ((nint) toolBar + 532);
-    DDX_Text((CDataExchange*) pDX, 1001, (int*) limitField);
+    int* limitField = (int*) ((nint) toolBar + 532);
+    DDX_Text((CDataExchange*) pDX, 1001, limitField);
     // On save the limit must lie in -1..10000000. A value outside that range stops the exchange at
     // this field.
-    DDV_MinMaxInt((CDataExchange*) pDX, *(int*) limitField, -1, 10000000);
+    DDV_MinMaxInt((CDataExchange*) pDX, *limitField, -1, 10000000);
     DDX_Check((CDataExchange*) pDX, 1022, (int*) ((nint) toolBar + 536));
     DDX_Check((CDataExchange*) pDX, 1026, (int*) ((nint) toolBar + 540));
     DDX_Check((CDataExchange*) pDX, 1035, (int*) ((nint) toolBar + 544));
@@ -355,7 +355,7 @@ internal partial class Module1
     finally
     {
       if (!constructed)
-        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.aww, (void*) memory);
+        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.aww, memory);
     }
     return (CObject*) view;
   }
@@ -382,15 +382,13 @@ internal partial class Module1
     // checks return early in that case.
     if (*(int*) ((nint) view + 32) == 0)
       return;
-    MyThreadListView* listControl = (MyThreadListView*) ((nint) view + 156);
-    CWnd* listWindow = (CWnd*) listControl;
-    if (listWindow == null || *(int*) ((nint) listWindow + 32) == 0)
+    CWnd* listControl = (CWnd*) ((nint) view + 156);
+    if (listControl == null || *(int*) ((nint) listControl + 32) == 0)
       return;
-    Module1.bry((CWnd*) listControl, 0, 0, cx, cy, 1);
-    // +188 is the handle of the list control embedded at +156. 4126 is LVM_SETCOLUMNWIDTH, and it
-    // gives column 2 the width left after 380 pixels, sent as its low 16 bits. Example: cx = 1000
-    // gives 620.
-    Module1.SendMessageA(*(int*) ((nint) view + 188), 4126U, 2U, (uint) (ushort) (cx - 380));
+    Module1.bry(listControl, 0, 0, cx, cy, 1);
+    // +188 is the handle of the list control embedded at +156. Column 2 gets the width left after
+    // 380 pixels, sent as its low 16 bits. Example: cx = 1000 gives 620.
+    Module1.SendMessageA(*(int*) ((nint) view + 188), LVM_SETCOLUMNWIDTH, 2U, (uint) (ushort) (cx - 380));
   }
 
   internal static unsafe void ThreadListViewOnUpdate(MyThreadListView* view, CView* pSender, int lHint, CObject* pHint)
@@ -414,15 +412,11 @@ internal partial class Module1
   internal static unsafe AFX_MSGMAP* RegisterMySoftGetMessageMap(RegisterMySoft* dialog) => Module1.bft();
 
   /// <summary>
-  /// Returns 0 to go on creating the window and -1 to cancel. When brq does not return -1, ~(-1) =
-  /// 0.
+  /// Returns 0 to go on creating the window and -1 to cancel when brq returns -1.
   /// </summary>
   internal static unsafe int RegisterMySoftOnCreate(RegisterMySoft* dialog, tagCREATESTRUCTA* lpCreateStruct)
   {
-    int result = -1;
-    if (Module1.brq((CWnd*) dialog) != -1)
-      result = ~result;
-    return result;
+    return Module1.brq((CWnd*) dialog) == -1 ? -1 : 0;
   }
 
   internal static unsafe int CompareStrings(ATL.y* pstr1, ATL.y* pstr2)
@@ -468,10 +462,10 @@ internal partial class Module1
 
   internal static unsafe void SetSysteminiDoDataExchange(SetSystemini* dialog, CDataExchange* pDX)
   {
-    SetSystemini* firstNumberField = (SetSystemini*) ((nint) dialog + 116);
-    DDX_Text((CDataExchange*) pDX, 1000, (int*) firstNumberField);
+    int* firstNumberField = (int*) ((nint) dialog + 116);
+    DDX_Text((CDataExchange*) pDX, 1000, firstNumberField);
     // On save the first number must be 1..300, so a validated save never leaves 0 at +116.
-    DDV_MinMaxInt((CDataExchange*) pDX, *(int*) firstNumberField, 1, 300);
+    DDV_MinMaxInt((CDataExchange*) pDX, *firstNumberField, 1, 300);
     DDX_Check((CDataExchange*) pDX, 1018, (int*) ((nint) dialog + 120));
     DDX_Text((CDataExchange*) pDX, 1020, (ATL.y*) ((nint) dialog + 124));
     DDX_Check((CDataExchange*) pDX, 1019, (int*) ((nint) dialog + 128));
@@ -486,10 +480,10 @@ internal partial class Module1
     DDX_Check((CDataExchange*) pDX, 1028, (int*) ((nint) dialog + 164));
     DDX_Check((CDataExchange*) pDX, 1031, (int*) ((nint) dialog + 168));
     DDX_Check((CDataExchange*) pDX, 1033, (int*) ((nint) dialog + 172));
-    SetSystemini* secondNumberField = (SetSystemini*) ((nint) dialog + 176);
-    DDX_Text((CDataExchange*) pDX, 1002, (int*) secondNumberField);
+    int* secondNumberField = (int*) ((nint) dialog + 176);
+    DDX_Text((CDataExchange*) pDX, 1002, secondNumberField);
     // On save the second number must be 5..200.
-    DDV_MinMaxInt((CDataExchange*) pDX, *(int*) secondNumberField, 5, 200);
+    DDV_MinMaxInt((CDataExchange*) pDX, *secondNumberField, 5, 200);
     DDX_Check((CDataExchange*) pDX, 1047, (int*) ((nint) dialog + 180));
     DDX_Check((CDataExchange*) pDX, 1048, (int*) ((nint) dialog + 184));
     DDX_Check((CDataExchange*) pDX, 1049, (int*) ((nint) dialog + 188));
@@ -609,7 +603,7 @@ internal partial class Module1
     finally
     {
       if (!constructed)
-        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.aww, (void*) memory);
+        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.aww, memory);
     }
     return (CObject*) view;
   }
@@ -640,7 +634,7 @@ internal partial class Module1
 
   internal static unsafe void SerializePointerArray(cr* array, CArchive* archive)
   {
-    // Bit 1 of the archive mode is clear when storing and set when loading. Storing writes the
+    // Bit 0 of the archive mode is clear when storing and set when loading. Storing writes the
     // element count ahead of the elements.
     if ((*(int*) ((nint) archive + 24) & 1) == 0)
     {
@@ -650,8 +644,7 @@ internal partial class Module1
     {
       // On load the stored count is read first and the array is resized to it. Only then does the
       // element pass run. It rereads the buffer at +4 afterwards, because resizing can move it.
-      uint length = Module1.bwt(archive);
-      Module1.bbb(array, (int) length, -1);
+      Module1.bbb(array, (int) Module1.bwt(archive), -1);
     }
     // Only the 4-byte pointer values go to the archive, not the objects they point to.
     Module1.SerializePointerElements(archive, (void**) *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
@@ -665,8 +658,7 @@ internal partial class Module1
     }
     else
     {
-      uint length = Module1.bwt(archive);
-      Module1.bba(array, (int) length, -1);
+      Module1.bba(array, (int) Module1.bwt(archive), -1);
     }
     Module1.SerializeTimeElements(archive, (ATL.CTime*) *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
@@ -679,8 +671,7 @@ internal partial class Module1
     }
     else
     {
-      uint length = Module1.bwt(archive);
-      Module1.baz(array, (int) length, -1);
+      Module1.baz(array, (int) Module1.bwt(archive), -1);
     }
     Module1.SerializeThreadParamsElements(archive, (tagThreadParams**) *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
@@ -702,7 +693,7 @@ internal partial class Module1
         // The chunk is capped at 536870911 (0x1FFFFFFF) elements, so chunk * 4 = 2147483644 still
         // fits in uint and in the int cast below.
         uint chunk = remaining < 536870911U ? remaining : 536870911U;
-        Module1.bws(ar, (void*) cursor, chunk * 4U);
+        Module1.bws(ar, cursor, chunk * 4U);
         remaining -= chunk;
         cursor = (void**) ((int) (chunk * 4U) + (nint) cursor);
       }
@@ -715,7 +706,7 @@ internal partial class Module1
         uint byteCount = chunk * 4U;
         // A short read throws CArchiveException cause 3 (endOfFile). The elements already read
         // stay in the buffer.
-        if (Module1.bwr(ar, (void*) cursor, byteCount) != byteCount)
+        if (Module1.bwr(ar, cursor, byteCount) != byteCount)
         {
           Module1.AfxThrowArchiveException(3, 0);
           return;
@@ -742,7 +733,7 @@ internal partial class Module1
         // The cap is 268435455 (0x0FFFFFFF) elements, so chunk * 8 = 2147483640 stays below
         // int.MaxValue.
         uint chunk = remaining < 268435455U ? remaining : 268435455U;
-        Module1.bws(ar, (void*) cursor, chunk * 8U);
+        Module1.bws(ar, cursor, chunk * 8U);
         remaining -= chunk;
         cursor = (ATL.CTime*) ((int) (chunk * 8U) + (nint) cursor);
       }
@@ -753,7 +744,7 @@ internal partial class Module1
       {
         uint chunk = remaining < 268435455U ? remaining : 268435455U;
         uint byteCount = chunk * 8U;
-        if (Module1.bwr(ar, (void*) cursor, byteCount) != byteCount)
+        if (Module1.bwr(ar, cursor, byteCount) != byteCount)
         {
           Module1.AfxThrowArchiveException(3, 0);
           return;
@@ -779,7 +770,7 @@ internal partial class Module1
       while (remaining > 0U)
       {
         uint chunk = remaining < 536870911U ? remaining : 536870911U;
-        Module1.bws(ar, (void*) cursor, chunk * 4U);
+        Module1.bws(ar, cursor, chunk * 4U);
         remaining -= chunk;
         cursor = (tagThreadParams**) ((int) (chunk * 4U) + (nint) cursor);
       }
@@ -790,7 +781,7 @@ internal partial class Module1
       {
         uint chunk = remaining < 536870911U ? remaining : 536870911U;
         uint byteCount = chunk * 4U;
-        if (Module1.bwr(ar, (void*) cursor, byteCount) != byteCount)
+        if (Module1.bwr(ar, cursor, byteCount) != byteCount)
         {
           Module1.AfxThrowArchiveException(3, 0);
           return;
@@ -809,9 +800,9 @@ internal partial class Module1
   {
     Module1.LeaveCriticalSection((_RTL_CRITICAL_SECTION*) sectionLock);
     Module1.DeleteCriticalSection((_RTL_CRITICAL_SECTION*) sectionLock);
-    CriticalSectionLock* secondSection = (CriticalSectionLock*) ((nint) sectionLock + 24);
-    Module1.LeaveCriticalSection((_RTL_CRITICAL_SECTION*) secondSection);
-    Module1.DeleteCriticalSection((_RTL_CRITICAL_SECTION*) secondSection);
+    _RTL_CRITICAL_SECTION* secondSection = (_RTL_CRITICAL_SECTION*) ((nint) sectionLock + 24);
+    Module1.LeaveCriticalSection(secondSection);
+    Module1.DeleteCriticalSection(secondSection);
   }
 
   /// <summary>
@@ -853,8 +844,7 @@ internal partial class Module1
     }
     else
     {
-      uint length = Module1.bwt(archive);
-      Module1.bay(array, (int) length, -1);
+      Module1.bay(array, (int) Module1.bwt(archive), -1);
     }
     Module1.bmt(archive, *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
