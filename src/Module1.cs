@@ -3,20 +3,20 @@ internal partial class Module1
   internal static unsafe void ToolBarDoDataExchange(MyOnTopToolBar* toolBar, CDataExchange* pDX)
   {
     DDX_Control((CDataExchange*) pDX, 1025, (CWnd*) ((nint) toolBar + 156));
-    DDX_Text((CDataExchange*) pDX, 1000, (ATL.y*) ((nint) toolBar + 240));
+    DDX_Text((CDataExchange*) pDX, 1000, (ATL.CString*) ((nint) toolBar + 240));
     DDX_Check((CDataExchange*) pDX, 1018, (int*) ((nint) toolBar + 244));
     // 1027 and 1028 are exchanged as separate radio groups, each into its own int. The radio
     // handlers below keep the two ints opposite.
     DDX_Radio((CDataExchange*) pDX, 1027, (int*) ((nint) toolBar + 248));
     DDX_Radio((CDataExchange*) pDX, 1028, (int*) ((nint) toolBar + 252));
-    DDX_Text((CDataExchange*) pDX, 1020, (ATL.y*) ((nint) toolBar + 256));
+    DDX_Text((CDataExchange*) pDX, 1020, (ATL.CString*) ((nint) toolBar + 256));
     DDX_Check((CDataExchange*) pDX, 1019, (int*) ((nint) toolBar + 504));
     DDX_Check((CDataExchange*) pDX, 1021, (int*) ((nint) toolBar + 508));
     DDX_Check((CDataExchange*) pDX, 1037, (int*) ((nint) toolBar + 512));
     DDX_Check((CDataExchange*) pDX, 1039, (int*) ((nint) toolBar + 516));
     DDX_Check((CDataExchange*) pDX, 1038, (int*) ((nint) toolBar + 520));
-    DDX_Text((CDataExchange*) pDX, 1003, (ATL.y*) ((nint) toolBar + 524));
-    DDX_Text((CDataExchange*) pDX, 1002, (ATL.y*) ((nint) toolBar + 528));
+    DDX_Text((CDataExchange*) pDX, 1003, (ATL.CString*) ((nint) toolBar + 524));
+    DDX_Text((CDataExchange*) pDX, 1002, (ATL.CString*) ((nint) toolBar + 528));
     int* limitField = (int*) ((nint) toolBar + 532);
     DDX_Text((CDataExchange*) pDX, 1001, limitField);
     // On save the limit must lie in -1..10000000. A value outside that range stops the exchange at
@@ -31,70 +31,69 @@ internal partial class Module1
   internal static unsafe AFX_MSGMAP* ToolBarGetMessageMap(MyOnTopToolBar* toolBar) => Module1.bdb();
 
   /// <summary>
-  /// Hides every option control. Controls 1040–1045 go through bvx rather than bvy. This always
-  /// returns 1.
+  /// Hides every option control. This always returns 1.
   /// </summary>
   internal static unsafe int ToolBarHideControls(MyOnTopToolBar* toolBar)
   {
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1018), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1019), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1021), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1022), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1026), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1035), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1038), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1039), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1034), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1036), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1001), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1002), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1003), 0);
-    Module1.bvx(Module1.brr((CWnd*) toolBar, 1045), 0);
-    Module1.bvx(Module1.brr((CWnd*) toolBar, 1040), 0);
-    Module1.bvx(Module1.brr((CWnd*) toolBar, 1041), 0);
-    Module1.bvx(Module1.brr((CWnd*) toolBar, 1042), 0);
-    Module1.bvx(Module1.brr((CWnd*) toolBar, 1043), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1023), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1024), 0);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1044), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1018), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1019), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1021), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1022), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1026), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1035), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1038), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1039), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1034), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1036), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1001), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1002), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1003), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1045), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1040), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1041), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1042), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1043), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1023), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1024), 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1044), 0);
     return 1;
   }
 
   internal static unsafe void ToolBarOnShowWindow(MyOnTopToolBar* toolBar, int bShow, uint nStatus)
   {
-    Module1.brq((CWnd*) toolBar);
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.Default((CWnd*) toolBar);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarOnFirstRadio(MyOnTopToolBar* toolBar)
   {
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     // Keeps +248 and +252 complementary. When one holds 0 the other is set to 1, and otherwise to
     // 0.
     if (*(int*) ((nint) toolBar + 248) == 0)
       *(int*) ((nint) toolBar + 252) = 1;
     else
       *(int*) ((nint) toolBar + 252) = 0;
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarOnSecondRadio(MyOnTopToolBar* toolBar)
   {
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     if (*(int*) ((nint) toolBar + 252) == 0)
       *(int*) ((nint) toolBar + 248) = 1;
     else
       *(int*) ((nint) toolBar + 248) = 0;
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarEmptyHandler(MyOnTopToolBar* toolBar)
@@ -111,7 +110,7 @@ internal partial class Module1
     uint nID,
     CCreateContext* pContext)
   {
-    return Module1.bvr((CFormView*) toolBar, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
+    return Module1.Create((CFormView*) toolBar, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
   }
 
   internal static unsafe int ToolBarPreTranslateMessage(MyOnTopToolBar* toolBar, tagMSG* pMsg)
@@ -119,7 +118,7 @@ internal partial class Module1
     // Every message is sent on to the window whose handle is stored at +292 before the form view
     // handles it. SendMessage blocks until that window returns.
     Module1.SendMessageA(*(int*) ((nint) toolBar + 292), 1031U, 0U, pMsg);
-    return Module1.bvq((CFormView*) toolBar, pMsg);
+    return Module1.PreTranslateMessage((CFormView*) toolBar, pMsg);
   }
 
   /// <summary>
@@ -129,7 +128,7 @@ internal partial class Module1
   internal static unsafe void ToolBarOnFirstModeCheck(MyOnTopToolBar* toolBar)
   {
     Module1.ToolBarHideControls(toolBar);
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     int isChecked = *(int*) ((nint) toolBar + 244);
     // Only this mode shows 1031, 1020, 1027, 1028, 1033 and 1037, and it hides the 1000/1030/1032
     // group.
@@ -137,51 +136,51 @@ internal partial class Module1
     {
       *(int*) ((nint) toolBar + 504) = 0;
       *(int*) ((nint) toolBar + 508) = 0;
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 0);
     }
     else if (*(int*) ((nint) toolBar + 504) == 0 && *(int*) ((nint) toolBar + 508) == 0 && isChecked == 0)
     {
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 1);
     }
     // These controls are shown in every mode. 1024, 1044 and 1040–1045 are not shown again here
     // and stay hidden.
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1018), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1019), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1021), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1022), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1026), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1035), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1038), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1039), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1034), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1036), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1001), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1002), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1003), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1023), 1);
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1018), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1019), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1021), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1022), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1026), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1035), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1038), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1039), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1034), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1036), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1001), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1002), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1003), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1023), 1);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarOnSecondModeCheck(MyOnTopToolBar* toolBar)
   {
     Module1.ToolBarHideControls(toolBar);
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     int isChecked = *(int*) ((nint) toolBar + 504);
     // In this mode, unlike the first, the 1031 group stays hidden and 1000, 1030 and 1032 are
     // shown.
@@ -189,92 +188,92 @@ internal partial class Module1
     {
       *(int*) ((nint) toolBar + 244) = 0;
       *(int*) ((nint) toolBar + 508) = 0;
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 1);
     }
     else if (isChecked == 0 && *(int*) ((nint) toolBar + 508) == 0 && *(int*) ((nint) toolBar + 244) == 0)
     {
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 1);
     }
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1018), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1019), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1021), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1022), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1026), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1035), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1038), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1039), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1034), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1036), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1001), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1002), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1003), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1023), 1);
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1018), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1019), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1021), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1022), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1026), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1035), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1038), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1039), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1034), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1036), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1001), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1002), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1003), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1023), 1);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarOnThirdModeCheck(MyOnTopToolBar* toolBar)
   {
     Module1.ToolBarHideControls(toolBar);
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     int isChecked = *(int*) ((nint) toolBar + 508);
     // This mode shows the same controls as the second mode.
     if (isChecked == 1)
     {
       *(int*) ((nint) toolBar + 244) = 0;
       *(int*) ((nint) toolBar + 504) = 0;
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 1);
     }
     else if (*(int*) ((nint) toolBar + 504) == 0 && isChecked == 0 && *(int*) ((nint) toolBar + 244) == 0)
     {
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1031), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1020), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1027), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1028), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1033), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1037), 0);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1000), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1030), 1);
-      Module1.bvy(Module1.brr((CWnd*) toolBar, 1032), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1031), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1020), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1027), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1028), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1033), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1037), 0);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1000), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1030), 1);
+      Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1032), 1);
     }
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1018), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1019), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1021), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1022), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1026), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1035), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1038), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1039), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1034), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1036), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1001), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1002), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1003), 1);
-    Module1.bvy(Module1.brr((CWnd*) toolBar, 1023), 1);
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1018), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1019), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1021), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1022), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1026), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1035), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1038), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1039), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1034), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1036), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1001), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1002), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1003), 1);
+    Module1.ShowWindow(Module1.GetDlgItem((CWnd*) toolBar, 1023), 1);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   /// <summary>
@@ -283,35 +282,35 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void ToolBarOnFirstExclusiveCheck(MyOnTopToolBar* toolBar)
   {
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     if (*(int*) ((nint) toolBar + 536) != 0)
     {
       *(int*) ((nint) toolBar + 540) = 0;
       *(int*) ((nint) toolBar + 544) = 0;
     }
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarOnSecondExclusiveCheck(MyOnTopToolBar* toolBar)
   {
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     if (*(int*) ((nint) toolBar + 540) != 0)
     {
       *(int*) ((nint) toolBar + 536) = 0;
       *(int*) ((nint) toolBar + 544) = 0;
     }
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe void ToolBarOnThirdExclusiveCheck(MyOnTopToolBar* toolBar)
   {
-    Module1.brb((CWnd*) toolBar, 1);
+    Module1.UpdateData((CWnd*) toolBar, 1);
     if (*(int*) ((nint) toolBar + 544) != 0)
     {
       *(int*) ((nint) toolBar + 536) = 0;
       *(int*) ((nint) toolBar + 540) = 0;
     }
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.UpdateData((CWnd*) toolBar, 0);
   }
 
   internal static unsafe int MoveFile(sbyte* lpExistingFileName, sbyte* lpNewFileName)
@@ -335,7 +334,7 @@ internal partial class Module1
 
   internal static unsafe void SplitterOnMouse(CMySplitter* splitter, uint nFlags, CPoint point)
   {
-    Module1.brq((CWnd*) splitter);
+    Module1.Default((CWnd*) splitter);
   }
 
   /// <summary>
@@ -355,7 +354,7 @@ internal partial class Module1
     finally
     {
       if (!constructed)
-        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.aww, memory);
+        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.delete, memory);
     }
     return (CObject*) view;
   }
@@ -375,7 +374,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void ThreadListViewOnSize(MyThreadListView* view, uint nType, int cx, int cy)
   {
-    Module1.brz((CScrollView*) view, nType, cx, cy);
+    Module1.OnSize((CScrollView*) view, nType, cx, cy);
     Module1.ShowScrollBar(*(int*) ((nint) view + 32), 1, 0);
     Module1.ShowScrollBar(*(int*) ((nint) view + 32), 0, 0);
     // Sizing messages can arrive before the view or its list control have window handles. Both
@@ -385,7 +384,7 @@ internal partial class Module1
     CWnd* listControl = (CWnd*) ((nint) view + 156);
     if (listControl == null || *(int*) ((nint) listControl + 32) == 0)
       return;
-    Module1.bry(listControl, 0, 0, cx, cy, 1);
+    Module1.MoveWindow(listControl, 0, 0, cx, cy, 1);
     // +188 is the handle of the list control embedded at +156. Column 2 gets the width left after
     // 380 pixels, sent as its low 16 bits. Example: cx = 1000 gives 620.
     Module1.SendMessageA(*(int*) ((nint) view + 188), LVM_SETCOLUMNWIDTH, 2U, (uint) (ushort) (cx - 380));
@@ -395,44 +394,44 @@ internal partial class Module1
   {
   }
 
-  internal static unsafe int ThreadListViewOnEraseBkgnd(MyThreadListView* view, CDC* pDC) => Module1.brq((CWnd*) view);
+  internal static unsafe int ThreadListViewOnEraseBkgnd(MyThreadListView* view, CDC* pDC) => Module1.Default((CWnd*) view);
 
-  internal static unsafe void ThreadListViewOnTimer(MyThreadListView* view, uint nIDEvent) => Module1.brq((CWnd*) view);
+  internal static unsafe void ThreadListViewOnTimer(MyThreadListView* view, uint nIDEvent) => Module1.Default((CWnd*) view);
 
-  internal static unsafe void ThreadListViewDefaultHandler(MyThreadListView* view) => Module1.brq((CWnd*) view);
+  internal static unsafe void ThreadListViewDefaultHandler(MyThreadListView* view) => Module1.Default((CWnd*) view);
 
   internal static unsafe CRuntimeClass* RegisterMySoftGetRuntimeClass() => Module1.brk();
 
   internal static unsafe void RegisterMySoftDoDataExchange(RegisterMySoft* dialog, CDataExchange* pDX)
   {
-    DDX_Text((CDataExchange*) pDX, 1000, (ATL.y*) ((nint) dialog + 116));
-    DDX_Text((CDataExchange*) pDX, 1001, (ATL.y*) ((nint) dialog + 120));
+    DDX_Text((CDataExchange*) pDX, 1000, (ATL.CString*) ((nint) dialog + 116));
+    DDX_Text((CDataExchange*) pDX, 1001, (ATL.CString*) ((nint) dialog + 120));
   }
 
   internal static unsafe AFX_MSGMAP* RegisterMySoftGetMessageMap(RegisterMySoft* dialog) => Module1.bft();
 
   /// <summary>
-  /// Returns 0 to go on creating the window and -1 to cancel when brq returns -1.
+  /// Returns 0 to go on creating the window and -1 to cancel when Default returns -1.
   /// </summary>
   internal static unsafe int RegisterMySoftOnCreate(RegisterMySoft* dialog, tagCREATESTRUCTA* lpCreateStruct)
   {
-    return Module1.brq((CWnd*) dialog) == -1 ? -1 : 0;
+    return Module1.Default((CWnd*) dialog) == -1 ? -1 : 0;
   }
 
-  internal static unsafe int CompareStrings(ATL.y* pstr1, ATL.y* pstr2)
+  internal static unsafe int CompareStrings(ATL.CString* pstr1, ATL.CString* pstr2)
   {
-    return Module1.bqy(pstr1, Module1.bqz((ATL.x*) pstr2));
+    return Module1.Compare(pstr1, Module1.GetString((ATL.CSimpleString*) pstr2));
   }
 
   internal static unsafe CRuntimeClass* RegisterMySoftGetBaseClass() => Module1.brk();
 
   internal static unsafe void SaveEmailDoDataExchange(SaveEmail* dialog, CDataExchange* pDX)
   {
-    DDX_Text((CDataExchange*) pDX, 1000, (ATL.y*) ((nint) dialog + 116));
+    DDX_Text((CDataExchange*) pDX, 1000, (ATL.CString*) ((nint) dialog + 116));
     // 1041 is bound both as a control object and as combo box text. 1000 and 1018 are likewise
     // bound twice, as a value and as a control.
     DDX_Control((CDataExchange*) pDX, 1041, (CWnd*) ((nint) dialog + 120));
-    DDX_CBString((CDataExchange*) pDX, 1041, (ATL.y*) ((nint) dialog + 204));
+    DDX_CBString((CDataExchange*) pDX, 1041, (ATL.CString*) ((nint) dialog + 204));
     DDX_Control((CDataExchange*) pDX, 1042, (CWnd*) ((nint) dialog + 208));
     DDX_Control((CDataExchange*) pDX, 1000, (CWnd*) ((nint) dialog + 292));
     DDX_Control((CDataExchange*) pDX, 1023, (CWnd*) ((nint) dialog + 376));
@@ -450,7 +449,7 @@ internal partial class Module1
 
   internal static unsafe void SortableStringArrayDestroy(CSortableStringArraySE* array)
   {
-    Module1.bts((CStringArray*) array);
+    Module1.CStringArrayDestroy((CStringArray*) array);
   }
 
   internal static unsafe void ProgressSetRange(CProgressCtrl* progress, short nLower, short nUpper)
@@ -467,16 +466,16 @@ internal partial class Module1
     // On save the first number must be 1..300, so a validated save never leaves 0 at +116.
     DDV_MinMaxInt((CDataExchange*) pDX, *firstNumberField, 1, 300);
     DDX_Check((CDataExchange*) pDX, 1018, (int*) ((nint) dialog + 120));
-    DDX_Text((CDataExchange*) pDX, 1020, (ATL.y*) ((nint) dialog + 124));
+    DDX_Text((CDataExchange*) pDX, 1020, (ATL.CString*) ((nint) dialog + 124));
     DDX_Check((CDataExchange*) pDX, 1019, (int*) ((nint) dialog + 128));
-    DDX_Text((CDataExchange*) pDX, 1021, (ATL.y*) ((nint) dialog + 132));
+    DDX_Text((CDataExchange*) pDX, 1021, (ATL.CString*) ((nint) dialog + 132));
     DDX_Check((CDataExchange*) pDX, 1022, (int*) ((nint) dialog + 136));
-    DDX_Text((CDataExchange*) pDX, 1024, (ATL.y*) ((nint) dialog + 140));
+    DDX_Text((CDataExchange*) pDX, 1024, (ATL.CString*) ((nint) dialog + 140));
     DDX_Check((CDataExchange*) pDX, 1023, (int*) ((nint) dialog + 144));
-    DDX_Text((CDataExchange*) pDX, 1025, (ATL.y*) ((nint) dialog + 148));
+    DDX_Text((CDataExchange*) pDX, 1025, (ATL.CString*) ((nint) dialog + 148));
     DDX_Check((CDataExchange*) pDX, 1026, (int*) ((nint) dialog + 152));
-    DDX_Text((CDataExchange*) pDX, 1027, (ATL.y*) ((nint) dialog + 156));
-    DDX_Text((CDataExchange*) pDX, 1001, (ATL.y*) ((nint) dialog + 160));
+    DDX_Text((CDataExchange*) pDX, 1027, (ATL.CString*) ((nint) dialog + 156));
+    DDX_Text((CDataExchange*) pDX, 1001, (ATL.CString*) ((nint) dialog + 160));
     DDX_Check((CDataExchange*) pDX, 1028, (int*) ((nint) dialog + 164));
     DDX_Check((CDataExchange*) pDX, 1031, (int*) ((nint) dialog + 168));
     DDX_Check((CDataExchange*) pDX, 1033, (int*) ((nint) dialog + 172));
@@ -494,21 +493,21 @@ internal partial class Module1
     DDX_Check((CDataExchange*) pDX, 1039, (int*) ((nint) dialog + 208));
     DDX_Check((CDataExchange*) pDX, 1040, (int*) ((nint) dialog + 212));
     DDX_Check((CDataExchange*) pDX, 1041, (int*) ((nint) dialog + 216));
-    DDX_Text((CDataExchange*) pDX, 1042, (ATL.y*) ((nint) dialog + 220));
-    DDX_Text((CDataExchange*) pDX, 1043, (ATL.y*) ((nint) dialog + 224));
-    DDX_Text((CDataExchange*) pDX, 1044, (ATL.y*) ((nint) dialog + 228));
-    DDX_Text((CDataExchange*) pDX, 1045, (ATL.y*) ((nint) dialog + 232));
-    DDX_Text((CDataExchange*) pDX, 1046, (ATL.y*) ((nint) dialog + 236));
-    DDX_Text((CDataExchange*) pDX, 1052, (ATL.y*) ((nint) dialog + 240));
-    DDX_Text((CDataExchange*) pDX, 1053, (ATL.y*) ((nint) dialog + 244));
-    DDX_Text((CDataExchange*) pDX, 1054, (ATL.y*) ((nint) dialog + 248));
-    DDX_Text((CDataExchange*) pDX, 1055, (ATL.y*) ((nint) dialog + 252));
-    DDX_Text((CDataExchange*) pDX, 1056, (ATL.y*) ((nint) dialog + 256));
-    DDX_Text((CDataExchange*) pDX, 1029, (ATL.y*) ((nint) dialog + 260));
-    DDX_Text((CDataExchange*) pDX, 1030, (ATL.y*) ((nint) dialog + 264));
-    DDX_Text((CDataExchange*) pDX, 1034, (ATL.y*) ((nint) dialog + 268));
-    DDX_Text((CDataExchange*) pDX, 1035, (ATL.y*) ((nint) dialog + 272));
-    DDX_Text((CDataExchange*) pDX, 1036, (ATL.y*) ((nint) dialog + 276));
+    DDX_Text((CDataExchange*) pDX, 1042, (ATL.CString*) ((nint) dialog + 220));
+    DDX_Text((CDataExchange*) pDX, 1043, (ATL.CString*) ((nint) dialog + 224));
+    DDX_Text((CDataExchange*) pDX, 1044, (ATL.CString*) ((nint) dialog + 228));
+    DDX_Text((CDataExchange*) pDX, 1045, (ATL.CString*) ((nint) dialog + 232));
+    DDX_Text((CDataExchange*) pDX, 1046, (ATL.CString*) ((nint) dialog + 236));
+    DDX_Text((CDataExchange*) pDX, 1052, (ATL.CString*) ((nint) dialog + 240));
+    DDX_Text((CDataExchange*) pDX, 1053, (ATL.CString*) ((nint) dialog + 244));
+    DDX_Text((CDataExchange*) pDX, 1054, (ATL.CString*) ((nint) dialog + 248));
+    DDX_Text((CDataExchange*) pDX, 1055, (ATL.CString*) ((nint) dialog + 252));
+    DDX_Text((CDataExchange*) pDX, 1056, (ATL.CString*) ((nint) dialog + 256));
+    DDX_Text((CDataExchange*) pDX, 1029, (ATL.CString*) ((nint) dialog + 260));
+    DDX_Text((CDataExchange*) pDX, 1030, (ATL.CString*) ((nint) dialog + 264));
+    DDX_Text((CDataExchange*) pDX, 1034, (ATL.CString*) ((nint) dialog + 268));
+    DDX_Text((CDataExchange*) pDX, 1035, (ATL.CString*) ((nint) dialog + 272));
+    DDX_Text((CDataExchange*) pDX, 1036, (ATL.CString*) ((nint) dialog + 276));
   }
 
   internal static unsafe AFX_MSGMAP* SetSysteminiGetMessageMap(SetSystemini* dialog) => Module1.bgz();
@@ -516,7 +515,7 @@ internal partial class Module1
   internal static unsafe int SetSysteminiOnInitDialog(SetSystemini* dialog)
   {
     // Returning 1 lets Windows give the default control the focus.
-    Module1.bst((CDialog*) dialog);
+    Module1.OnInitDialog((CDialog*) dialog);
     return 1;
   }
 
@@ -528,12 +527,12 @@ internal partial class Module1
     uint wParam,
     int lParam)
   {
-    return Module1.bwl((CWnd*) dialog, message, wParam, lParam);
+    return Module1.WindowProc((CWnd*) dialog, message, wParam, lParam);
   }
 
   internal static unsafe void SetSysteminiOnShowWindow(SetSystemini* dialog, int bShow, uint nStatus)
   {
-    Module1.brq((CWnd*) dialog);
+    Module1.Default((CWnd*) dialog);
     // bhg, the same call OnApply makes, runs here only while the number at +116 is still 0.
     if (*(int*) ((nint) dialog + 116) != 0)
       return;
@@ -546,7 +545,7 @@ internal partial class Module1
 
   internal static unsafe void SetSysteminiOnFirstExclusiveCheck(SetSystemini* dialog)
   {
-    Module1.brb((CWnd*) dialog, 1);
+    Module1.UpdateData((CWnd*) dialog, 1);
     // Same rule as the toolbar's exclusive checks, applied to +164, +168 and +172. At most one of
     // them is set after a click, and none is forced on.
     if (*(int*) ((nint) dialog + 164) != 0)
@@ -554,29 +553,29 @@ internal partial class Module1
       *(int*) ((nint) dialog + 168) = 0;
       *(int*) ((nint) dialog + 172) = 0;
     }
-    Module1.brb((CWnd*) dialog, 0);
+    Module1.UpdateData((CWnd*) dialog, 0);
   }
 
   internal static unsafe void SetSysteminiOnSecondExclusiveCheck(SetSystemini* dialog)
   {
-    Module1.brb((CWnd*) dialog, 1);
+    Module1.UpdateData((CWnd*) dialog, 1);
     if (*(int*) ((nint) dialog + 168) != 0)
     {
       *(int*) ((nint) dialog + 164) = 0;
       *(int*) ((nint) dialog + 172) = 0;
     }
-    Module1.brb((CWnd*) dialog, 0);
+    Module1.UpdateData((CWnd*) dialog, 0);
   }
 
   internal static unsafe void SetSysteminiOnThirdExclusiveCheck(SetSystemini* dialog)
   {
-    Module1.brb((CWnd*) dialog, 1);
+    Module1.UpdateData((CWnd*) dialog, 1);
     if (*(int*) ((nint) dialog + 172) != 0)
     {
       *(int*) ((nint) dialog + 164) = 0;
       *(int*) ((nint) dialog + 168) = 0;
     }
-    Module1.brb((CWnd*) dialog, 0);
+    Module1.UpdateData((CWnd*) dialog, 0);
   }
 
   internal static unsafe void SetSysteminiOtherEmptyHandler(SetSystemini* dialog)
@@ -585,7 +584,7 @@ internal partial class Module1
 
   internal static unsafe void SetSysteminiOnKeyDown(SetSystemini* dialog, uint nChar, uint nRepCnt, uint nFlags)
   {
-    Module1.brq((CWnd*) dialog);
+    Module1.Default((CWnd*) dialog);
   }
 
   internal static unsafe CObject* SplitterViewCreateObject()
@@ -603,7 +602,7 @@ internal partial class Module1
     finally
     {
       if (!constructed)
-        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.aww, memory);
+        Module1.___CxxCallUnwindDelDtor((delegate* <void*, void>) &Module1.delete, memory);
     }
     return (CObject*) view;
   }
@@ -618,12 +617,12 @@ internal partial class Module1
 
   internal static unsafe void SplitterViewOnFirstMouseEvent(CSplitterView* view, uint nFlags, CPoint point)
   {
-    Module1.brq((CWnd*) view);
+    Module1.Default((CWnd*) view);
   }
 
   internal static unsafe void SplitterViewOnSecondMouseEvent(CSplitterView* view, uint nFlags, CPoint point)
   {
-    Module1.brq((CWnd*) view);
+    Module1.Default((CWnd*) view);
   }
 
   /// <summary>
@@ -632,46 +631,46 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void RegisterExitCleanup() => Module1._atexit_m((delegate* <void>) &Module1.bih);
 
-  internal static unsafe void SerializePointerArray(cr* array, CArchive* archive)
+  internal static unsafe void SerializePointerArray(PointerArray* array, CArchive* archive)
   {
     // Bit 0 of the archive mode is clear when storing and set when loading. Storing writes the
     // element count ahead of the elements.
     if ((*(int*) ((nint) archive + 24) & 1) == 0)
     {
-      Module1.bwu(archive, (uint) *(int*) ((nint) array + 8));
+      Module1.WriteCount(archive, (uint) *(int*) ((nint) array + 8));
     }
     else
     {
       // On load the stored count is read first and the array is resized to it. Only then does the
       // element pass run. It rereads the buffer at +4 afterwards, because resizing can move it.
-      Module1.bbb(array, (int) Module1.bwt(archive), -1);
+      Module1.SetSize(array, (int) Module1.ReadCount(archive), -1);
     }
     // Only the 4-byte pointer values go to the archive, not the objects they point to.
     Module1.SerializePointerElements(archive, (void**) *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
 
-  internal static unsafe void SerializeTimeArray(ct* array, CArchive* archive)
+  internal static unsafe void SerializeTimeArray(TimeArray* array, CArchive* archive)
   {
     if ((*(int*) ((nint) archive + 24) & 1) == 0)
     {
-      Module1.bwu(archive, (uint) *(int*) ((nint) array + 8));
+      Module1.WriteCount(archive, (uint) *(int*) ((nint) array + 8));
     }
     else
     {
-      Module1.bba(array, (int) Module1.bwt(archive), -1);
+      Module1.SetSize(array, (int) Module1.ReadCount(archive), -1);
     }
     Module1.SerializeTimeElements(archive, (ATL.CTime*) *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
 
-  internal static unsafe void SerializeThreadParamsArray(cu* array, CArchive* archive)
+  internal static unsafe void SerializeThreadParamsArray(ThreadParamsArray* array, CArchive* archive)
   {
     if ((*(int*) ((nint) archive + 24) & 1) == 0)
     {
-      Module1.bwu(archive, (uint) *(int*) ((nint) array + 8));
+      Module1.WriteCount(archive, (uint) *(int*) ((nint) array + 8));
     }
     else
     {
-      Module1.baz(array, (int) Module1.bwt(archive), -1);
+      Module1.SetSize(array, (int) Module1.ReadCount(archive), -1);
     }
     Module1.SerializeThreadParamsElements(archive, (tagThreadParams**) *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
@@ -693,7 +692,7 @@ internal partial class Module1
         // The chunk is capped at 536870911 (0x1FFFFFFF) elements, so chunk * 4 = 2147483644 still
         // fits in uint and in the int cast below.
         uint chunk = remaining < 536870911U ? remaining : 536870911U;
-        Module1.bws(ar, cursor, chunk * 4U);
+        Module1.Write(ar, cursor, chunk * 4U);
         remaining -= chunk;
         cursor = (void**) ((int) (chunk * 4U) + (nint) cursor);
       }
@@ -706,7 +705,7 @@ internal partial class Module1
         uint byteCount = chunk * 4U;
         // A short read throws CArchiveException cause 3 (endOfFile). The elements already read
         // stay in the buffer.
-        if (Module1.bwr(ar, cursor, byteCount) != byteCount)
+        if (Module1.Read(ar, cursor, byteCount) != byteCount)
         {
           Module1.AfxThrowArchiveException(3, 0);
           return;
@@ -733,7 +732,7 @@ internal partial class Module1
         // The cap is 268435455 (0x0FFFFFFF) elements, so chunk * 8 = 2147483640 stays below
         // int.MaxValue.
         uint chunk = remaining < 268435455U ? remaining : 268435455U;
-        Module1.bws(ar, cursor, chunk * 8U);
+        Module1.Write(ar, cursor, chunk * 8U);
         remaining -= chunk;
         cursor = (ATL.CTime*) ((int) (chunk * 8U) + (nint) cursor);
       }
@@ -744,7 +743,7 @@ internal partial class Module1
       {
         uint chunk = remaining < 268435455U ? remaining : 268435455U;
         uint byteCount = chunk * 8U;
-        if (Module1.bwr(ar, cursor, byteCount) != byteCount)
+        if (Module1.Read(ar, cursor, byteCount) != byteCount)
         {
           Module1.AfxThrowArchiveException(3, 0);
           return;
@@ -770,7 +769,7 @@ internal partial class Module1
       while (remaining > 0U)
       {
         uint chunk = remaining < 536870911U ? remaining : 536870911U;
-        Module1.bws(ar, cursor, chunk * 4U);
+        Module1.Write(ar, cursor, chunk * 4U);
         remaining -= chunk;
         cursor = (tagThreadParams**) ((int) (chunk * 4U) + (nint) cursor);
       }
@@ -781,7 +780,7 @@ internal partial class Module1
       {
         uint chunk = remaining < 536870911U ? remaining : 536870911U;
         uint byteCount = chunk * 4U;
-        if (Module1.bwr(ar, cursor, byteCount) != byteCount)
+        if (Module1.Read(ar, cursor, byteCount) != byteCount)
         {
           Module1.AfxThrowArchiveException(3, 0);
           return;
@@ -829,22 +828,22 @@ internal partial class Module1
     tagThreadParams* pThreadParams,
     sbyte* line)
   {
-    Module1.bqu((ATL.y*) ((nint) pThreadParams + 32), line);
+    Module1.SetString((ATL.CString*) ((nint) pThreadParams + 32), line);
     // SendMessage does not return until the window has handled 2026. That lets the receiver read
     // the string at +32 before the next line replaces it.
     Module1.SendMessageA(*(int*) pThreadParams, 2026U, 0U, pThreadParams);
     return 1;
   }
 
-  internal static unsafe void SerializeRecordArray(bp* array, CArchive* archive)
+  internal static unsafe void SerializeRecordArray(RecordArray* array, CArchive* archive)
   {
     if ((*(int*) ((nint) archive + 24) & 1) == 0)
     {
-      Module1.bwu(archive, (uint) *(int*) ((nint) array + 8));
+      Module1.WriteCount(archive, (uint) *(int*) ((nint) array + 8));
     }
     else
     {
-      Module1.bay(array, (int) Module1.bwt(archive), -1);
+      Module1.SetSize(array, (int) Module1.ReadCount(archive), -1);
     }
     Module1.bmt(archive, *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }

@@ -28,7 +28,7 @@ internal partial class Module1
   /// <summary>lParam is the spider's tagThreadParams: +32 holds the line it found.</summary>
   internal static unsafe int MainFrameOnSpiderLine(CMainFrame* frame, uint wParam, int lParam)
   {
-    sbyte* line = Module1.bqz((ATL.x*) (lParam + 32));
+    sbyte* line = Module1.GetString((ATL.CSimpleString*) (lParam + 32));
     Console.WriteLine(Marshal.PtrToStringUTF8((nint) line));
     Module1.CStringArrayAdd((CStringArray*) Module1.foundLines, line);
     return 0;
@@ -37,7 +37,7 @@ internal partial class Module1
   /// <summary>lParam is the spider's tagThreadParams: +4 holds its start address.</summary>
   internal static unsafe int MainFrameOnSpiderDone(CMainFrame* frame, uint wParam, int lParam)
   {
-    Console.WriteLine("spider finished: " + Marshal.PtrToStringUTF8((nint) Module1.bqz((ATL.x*) (lParam + 4))));
+    Console.WriteLine("spider finished: " + Marshal.PtrToStringUTF8((nint) Module1.GetString((ATL.CSimpleString*) (lParam + 4))));
     return 0;
   }
 
@@ -66,17 +66,17 @@ internal partial class Module1
       *(int*) ((nint) toolBar + 292) = *(int*) ((nint) frame + 32);
       Module1.ToolBarCreate(toolBar, null, (sbyte*) toolBarName, 0U, null, (CWnd*) frame, 0U, null);
       Module1.CWndCreate((CWnd*) splitter, (sbyte*) splitterName, (CWnd*) frame);
-      Module1.bvr(list, null, (sbyte*) listName, 0U, null, (CWnd*) splitter, 0U, null);
-      Module1.bvr(view, null, (sbyte*) viewName, 0U, null, (CWnd*) splitter, 0U, null);
+      Module1.Create(list, null, (sbyte*) listName, 0U, null, (CWnd*) splitter, 0U, null);
+      Module1.Create(view, null, (sbyte*) viewName, 0U, null, (CWnd*) splitter, 0U, null);
       Module1.CWndCreate((CWnd*) Module1.New<SetSystemini>(Module1.setSysteminiClass), (sbyte*) settingsName, (CWnd*) frame);
       Module1.CWndCreate((CWnd*) Module1.New<RegisterMySoft>(Module1.brk()), (sbyte*) registerName, (CWnd*) frame);
       Module1.CWndCreate((CWnd*) Module1.New<SaveEmail>(Module1.saveEmailClass), (sbyte*) saveName, (CWnd*) frame);
     }
-    Module1.bvy((CWnd*) frame, 1);
-    Module1.bvy((CWnd*) toolBar, 1);
-    Module1.bvy((CWnd*) splitter, 1);
-    Module1.bvy((CWnd*) list, 1);
-    Module1.bvy((CWnd*) view, 1);
+    Module1.ShowWindow((CWnd*) frame, 1);
+    Module1.ShowWindow((CWnd*) toolBar, 1);
+    Module1.ShowWindow((CWnd*) splitter, 1);
+    Module1.ShowWindow((CWnd*) list, 1);
+    Module1.ShowWindow((CWnd*) view, 1);
     Module1.RegisterExitCleanup();
     if (args.Length > 0)
     {
@@ -84,7 +84,7 @@ internal partial class Module1
       // +0 the window to notify, +4 the start address, +8 the CSpiderThread.
       *(int*) threadParams = *(int*) ((nint) frame + 32);
       fixed (byte* address = Encoding.UTF8.GetBytes(args[0] + "\0"))
-        Module1.bqu((ATL.y*) ((nint) threadParams + 4), (sbyte*) address);
+        Module1.SetString((ATL.CString*) ((nint) threadParams + 4), (sbyte*) address);
       *(int*) ((nint) threadParams + 8) = (int) Module1.@new((uint) sizeof(CSpiderThread));
       Module1.AfxBeginThread(&Module1.SpiderThreadProc, threadParams);
     }

@@ -8,12 +8,12 @@ internal partial class Module1
   {
     if (*(int*) ((nint) dialog + 116) != 0)
     {
-      if (Module1.brb((CWnd*) dialog, 1) == 0)
+      if (Module1.UpdateData((CWnd*) dialog, 1) == 0)
         return;
       Module1.SetSysteminiExchangeFile(dialog, 1);
     }
     Module1.SetSysteminiExchangeFile(dialog, 0);
-    Module1.brb((CWnd*) dialog, 1);
+    Module1.UpdateData((CWnd*) dialog, 1);
   }
 
   /// <summary>
@@ -31,7 +31,7 @@ internal partial class Module1
       {
         if (control[1] != EDIT && control[1] != CHECK)
           continue;
-        int window = *(int*) ((nint) Module1.brr((CWnd*) dialog, control[0]) + 32);
+        int window = *(int*) ((nint) Module1.GetDlgItem((CWnd*) dialog, control[0]) + 32);
         control[0].TryFormat(new Span<byte>(key, 11), out int keyLength);
         key[keyLength] = 0;
         if (save != 0)
@@ -55,6 +55,6 @@ internal partial class Module1
         }
       }
     }
-    Module1.aww(value);
+    Module1.delete(value);
   }
 }

@@ -15,7 +15,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void bly(int thread, tagThreadParams* pThreadParams)
   {
-    if (!Uri.TryCreate(Marshal.PtrToStringUTF8((nint) Module1.bqz((ATL.x*) ((nint) pThreadParams + 4))), UriKind.Absolute, out Uri start))
+    if (!Uri.TryCreate(Marshal.PtrToStringUTF8((nint) Module1.GetString((ATL.CSimpleString*) ((nint) pThreadParams + 4))), UriKind.Absolute, out Uri start))
       return;
     Queue<Uri> pages = new();
     HashSet<string> seen = [];

@@ -1,5 +1,5 @@
-// Stand-in for MFC's CArchive over a file (WriteCount, ReadCount, Write, Read) and the MFC
-// exceptions it throws, as .NET exceptions that carry their cause.
+// Stand-in for MFC's CArchive over a file and the MFC exceptions it throws, as .NET exceptions
+// that carry their cause.
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 32)]
@@ -33,7 +33,7 @@ internal partial class Module1
       ArchiveFiles.Remove((nint) archive, out FileStream file);
       file.Dispose();
     }
-    Module1.aww(archive);
+    Module1.delete(archive);
   }
 
   private static unsafe FileStream ArchiveFile(CArchive* archive)
@@ -42,35 +42,35 @@ internal partial class Module1
       return ArchiveFiles[(nint) archive];
   }
 
-  internal static unsafe void bws(CArchive* archive, void* data, uint count)
+  internal static unsafe void Write(CArchive* archive, void* data, uint count)
   {
     Module1.ArchiveFile(archive).Write(new ReadOnlySpan<byte>(data, (int) count));
   }
 
   /// <summary>Returns the bytes read, fewer than asked at the end of the file.</summary>
-  internal static unsafe uint bwr(CArchive* archive, void* data, uint count)
+  internal static unsafe uint Read(CArchive* archive, void* data, uint count)
   {
     return (uint) Module1.ArchiveFile(archive).ReadAtLeast(new Span<byte>(data, (int) count), (int) count, false);
   }
 
   /// <summary>A count below 0xFFFF takes 2 bytes; a larger one 0xFFFF and then 4 bytes.</summary>
-  internal static unsafe void bwu(CArchive* archive, uint count)
+  internal static unsafe void WriteCount(CArchive* archive, uint count)
   {
     ushort shortCount = count < 0xFFFFU ? (ushort) count : (ushort) 0xFFFF;
-    Module1.bws(archive, &shortCount, 2U);
+    Module1.Write(archive, &shortCount, 2U);
     if (shortCount == 0xFFFF)
-      Module1.bws(archive, &count, 4U);
+      Module1.Write(archive, &count, 4U);
   }
 
-  internal static unsafe uint bwt(CArchive* archive)
+  internal static unsafe uint ReadCount(CArchive* archive)
   {
     ushort shortCount = 0;
     uint count = 0;
-    if (Module1.bwr(archive, &shortCount, 2U) != 2U)
+    if (Module1.Read(archive, &shortCount, 2U) != 2U)
       Module1.AfxThrowArchiveException(3, 0);
     if (shortCount != 0xFFFF)
       return shortCount;
-    if (Module1.bwr(archive, &count, 4U) != 4U)
+    if (Module1.Read(archive, &count, 4U) != 4U)
       Module1.AfxThrowArchiveException(3, 0);
     return count;
   }

@@ -4,9 +4,9 @@ using System.Runtime.InteropServices;
 
 namespace ATL
 {
-  internal struct x { internal int index; }
+  internal struct CSimpleString { internal int index; }
 
-  internal struct y { internal int index; }
+  internal struct CString { internal int index; }
 
   internal struct CTime { internal long time; }
 }
@@ -14,13 +14,13 @@ namespace ATL
 internal struct CObject { }
 
 // CArray of void*, CTime, tagThreadParams* and 4-byte records: +4 data, +8 size, +12 allocated.
-internal struct cr { }
+internal struct PointerArray { }
 
-internal struct ct { }
+internal struct TimeArray { }
 
-internal struct cu { }
+internal struct ThreadParamsArray { }
 
-internal struct bp { }
+internal struct RecordArray { }
 
 [StructLayout(LayoutKind.Sequential, Size = 20)]
 internal struct CStringArray { }
@@ -125,7 +125,7 @@ internal partial class Module1
 
   internal static unsafe void* @new(uint size) => LowHeap.Alloc(size);
 
-  internal static unsafe void aww(void* memory) => LowHeap.Free(memory);
+  internal static unsafe void delete(void* memory) => LowHeap.Free(memory);
 
   internal static unsafe void ___CxxCallUnwindDelDtor(delegate* <void*, void> destructor, void* memory) => destructor(memory);
 
@@ -153,13 +153,13 @@ internal partial class Module1
     }
   }
 
-  internal static unsafe void bbb(cr* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 4);
+  internal static unsafe void SetSize(PointerArray* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 4);
 
-  internal static unsafe void bba(ct* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 8);
+  internal static unsafe void SetSize(TimeArray* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 8);
 
-  internal static unsafe void baz(cu* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 4);
+  internal static unsafe void SetSize(ThreadParamsArray* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 4);
 
-  internal static unsafe void bay(bp* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 4);
+  internal static unsafe void SetSize(RecordArray* array, int newSize, int growBy) => Module1.ArraySetSize(array, newSize, 4);
 
   private static unsafe void ArraySetSize(void* array, int newSize, int elementSize)
   {
@@ -168,7 +168,7 @@ internal partial class Module1
     {
       void* data = Module1.@new((uint) (newSize * elementSize));
       Buffer.MemoryCopy((void*) fields[1], data, newSize * elementSize, fields[2] * elementSize);
-      Module1.aww((void*) fields[1]);
+      Module1.delete((void*) fields[1]);
       fields[1] = (int) data;
       fields[3] = newSize;
     }
@@ -179,11 +179,11 @@ internal partial class Module1
     fields[2] = newSize;
   }
 
-  internal static unsafe void bqu(ATL.y* str, sbyte* text) => CStrings.Set(str, Marshal.PtrToStringUTF8((nint) text));
+  internal static unsafe void SetString(ATL.CString* str, sbyte* text) => CStrings.Set(str, Marshal.PtrToStringUTF8((nint) text));
 
-  internal static unsafe sbyte* bqz(ATL.x* str) => CStrings.Text(str->index);
+  internal static unsafe sbyte* GetString(ATL.CSimpleString* str) => CStrings.Text(str->index);
 
-  internal static unsafe int bqy(ATL.y* str, sbyte* other)
+  internal static unsafe int Compare(ATL.CString* str, sbyte* other)
   {
     return Math.Sign(string.CompareOrdinal(CStrings.Get(str), Marshal.PtrToStringUTF8((nint) other)));
   }
@@ -193,13 +193,13 @@ internal partial class Module1
   {
     int index = *(int*) ((nint) array + 8);
     Module1.ArraySetSize(array, index + 1, 4);
-    Module1.bqu((ATL.y*) (*(int*) ((nint) array + 4) + index * 4), text);
+    Module1.SetString((ATL.CString*) (*(int*) ((nint) array + 4) + index * 4), text);
     return index;
   }
 
-  internal static unsafe void bts(CStringArray* array)
+  internal static unsafe void CStringArrayDestroy(CStringArray* array)
   {
-    Module1.aww((void*) *(int*) ((nint) array + 4));
+    Module1.delete((void*) *(int*) ((nint) array + 4));
     NativeMemory.Clear((byte*) array + 4, 12);
   }
 }

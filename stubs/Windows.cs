@@ -197,11 +197,11 @@ internal partial class Module1
     if (created.Class->OnInitDialog != null)
       ((delegate* <CWnd*, int>) created.Class->OnInitDialog)(window);
     else
-      Module1.brb(window, 0);
+      Module1.UpdateData(window, 0);
     return 1;
   }
 
-  internal static unsafe int bvr(
+  internal static unsafe int Create(
     CFormView* view,
     sbyte* lpszClassName,
     sbyte* lpszWindowName,
@@ -232,7 +232,7 @@ internal partial class Module1
         {
           return window.Class->WindowProc != null
             ? ((delegate* <CWnd*, uint, uint, int, int>) window.Class->WindowProc)(window.Object, message, wParam, lParam)
-            : Module1.bwl(window.Object, message, wParam, lParam);
+            : Module1.WindowProc(window.Object, message, wParam, lParam);
         }
         finally
         {
@@ -265,8 +265,8 @@ internal partial class Module1
     }
   }
 
-  /// <summary>CWnd::WindowProc: the handler that the class's message map names, else Default.</summary>
-  internal static unsafe int bwl(CWnd* window, uint message, uint wParam, int lParam)
+  /// <summary>The handler that the class's message map names, else Default.</summary>
+  internal static unsafe int WindowProc(CWnd* window, uint message, uint wParam, int lParam)
   {
     CRuntimeClass* windowClass = (CRuntimeClass*) *(int*) window;
     AFX_MSGMAP* map = ((delegate* <CWnd*, AFX_MSGMAP*>) windowClass->GetMessageMap)(window);
@@ -304,18 +304,18 @@ internal partial class Module1
           return ((delegate* <CWnd*, uint, int, int>) handler)(window, wParam, lParam);
       }
     }
-    return Module1.brq(window);
+    return Module1.Default(window);
   }
 
-  /// <summary>CWnd::Default: the default handling keeps the current message, as a control does.</summary>
-  internal static unsafe int brq(CWnd* window)
+  /// <summary>Keeps the current message, as a control does.</summary>
+  internal static unsafe int Default(CWnd* window)
   {
     lock (WindowLock)
       Module1.WindowOf(window).Kept[(currentMessage.message, 0U)] = (currentMessage.wParam, currentMessage.lParam);
     return 0;
   }
 
-  internal static unsafe CWnd* brr(CWnd* window, int nID)
+  internal static unsafe CWnd* GetDlgItem(CWnd* window, int nID)
   {
     lock (WindowLock)
     {
@@ -324,8 +324,8 @@ internal partial class Module1
     }
   }
 
-  /// <summary>CWnd::ShowWindow: returns whether it was shown; an own window gets WM_SHOWWINDOW.</summary>
-  internal static unsafe int bvy(CWnd* window, int nCmdShow)
+  /// <summary>Returns whether it was shown; an own window gets WM_SHOWWINDOW.</summary>
+  internal static unsafe int ShowWindow(CWnd* window, int nCmdShow)
   {
     lock (WindowLock)
     {
@@ -340,9 +340,7 @@ internal partial class Module1
     }
   }
 
-  internal static unsafe int bvx(CWnd* window, int nCmdShow) => Module1.bvy(window, nCmdShow);
-
-  internal static unsafe void bry(CWnd* window, int x, int y, int nWidth, int nHeight, int bRepaint)
+  internal static unsafe void MoveWindow(CWnd* window, int x, int y, int nWidth, int nHeight, int bRepaint)
   {
     lock (WindowLock)
     {
@@ -366,18 +364,18 @@ internal partial class Module1
   }
 
   /// <summary>CScrollView::OnSize: the form is taken to be larger than the view, so both bars show.</summary>
-  internal static unsafe void brz(CScrollView* view, uint nType, int cx, int cy) => Module1.ShowScrollBar(*(int*) ((nint) view + 32), 3, 1);
+  internal static unsafe void OnSize(CScrollView* view, uint nType, int cx, int cy) => Module1.ShowScrollBar(*(int*) ((nint) view + 32), 3, 1);
 
-  internal static unsafe int bvq(CFormView* view, tagMSG* pMsg) => 0;
+  internal static unsafe int PreTranslateMessage(CFormView* view, tagMSG* pMsg) => 0;
 
-  internal static unsafe int bst(CDialog* dialog)
+  internal static unsafe int OnInitDialog(CDialog* dialog)
   {
-    Module1.brb((CWnd*) dialog, 0);
+    Module1.UpdateData((CWnd*) dialog, 0);
     return 1;
   }
 
-  /// <summary>CWnd::UpdateData: runs the class's DoDataExchange; 0 when a DDX or DDV call failed.</summary>
-  internal static unsafe int brb(CWnd* window, int bSaveAndValidate)
+  /// <summary>Runs the class's DoDataExchange; 0 when a DDX or DDV call failed.</summary>
+  internal static unsafe int UpdateData(CWnd* window, int bSaveAndValidate)
   {
     CRuntimeClass* windowClass = (CRuntimeClass*) *(int*) window;
     if (windowClass->DoDataExchange == null)
@@ -402,7 +400,7 @@ internal partial class Module1
     return Module1.WindowOf(pDX->m_pDlgWnd).Control(nIDC);
   }
 
-  internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, ATL.y* value)
+  internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, ATL.CString* value)
   {
     Window control = Module1.DialogControl(pDX, nIDC);
     if (pDX->m_bSaveAndValidate != 0)
@@ -422,7 +420,7 @@ internal partial class Module1
       Module1.DataExchangeFailed("Enter an integer.");
   }
 
-  internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, ATL.y* value) => Module1.DDX_Text(pDX, nIDC, value);
+  internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, ATL.CString* value) => Module1.DDX_Text(pDX, nIDC, value);
 
   internal static unsafe void DDX_Check(CDataExchange* pDX, int nIDC, int* value)
   {
@@ -514,7 +512,7 @@ internal partial class Module1
         sbyte* lowText = (sbyte*) Module1.@new((uint) text.Length);
         Marshal.Copy(text, 0, (nint) lowText, text.Length);
         Module1.InputMessage(Control(target), WM_SETTEXT, 0U, (int) lowText);
-        Module1.aww(lowText);
+        Module1.delete(lowText);
         break;
       case "key":
         Module1.InputMessage(target, WM_KEYDOWN, (uint) Number(2), 0);
@@ -564,10 +562,10 @@ internal partial class Module1
           || ((delegate* <CWnd*, tagMSG*, int>) window.Class->PreTranslateMessage)(window.Object, msg) == 0))
         window = WindowsByHandle.GetValueOrDefault(window.Parent);
       if (window == null && message == WM_SHOWWINDOW)
-        Module1.bvy(target.Object, (int) wParam);
+        Module1.ShowWindow(target.Object, (int) wParam);
       else if (window == null)
         Module1.SendMessageA(target.Handle, message, wParam, lParam);
     }
-    Module1.aww(msg);
+    Module1.delete(msg);
   }
 }

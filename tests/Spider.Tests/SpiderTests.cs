@@ -20,7 +20,7 @@ public unsafe class SpiderTests
 
   private static nint Window(string name) => (nint) Module1.WindowsByName[name].Object;
 
-  private static string Text(nint cstring) => Marshal.PtrToStringUTF8((nint) Module1.bqz((ATL.x*) cstring));
+  private static string Text(nint cstring) => Marshal.PtrToStringUTF8((nint) Module1.GetString((ATL.CSimpleString*) cstring));
 
   private static sbyte* C(string text) => (sbyte*) Marshal.StringToCoTaskMemUTF8(text);
 
@@ -40,16 +40,16 @@ public unsafe class SpiderTests
     void SerializeAll(int* array, bool loading)
     {
       CArchive* archive = Module1.ArchiveOpen(path, loading);
-      Module1.SerializePointerArray((cr*) array, archive);
-      Module1.SerializeTimeArray((ct*) (array + 5), archive);
-      Module1.SerializeThreadParamsArray((cu*) (array + 10), archive);
-      Module1.SerializeRecordArray((bp*) (array + 15), archive);
+      Module1.SerializePointerArray((PointerArray*) array, archive);
+      Module1.SerializeTimeArray((TimeArray*) (array + 5), archive);
+      Module1.SerializeThreadParamsArray((ThreadParamsArray*) (array + 10), archive);
+      Module1.SerializeRecordArray((RecordArray*) (array + 15), archive);
       Module1.ArchiveClose(archive);
     }
-    Module1.bbb((cr*) arrays, 3, -1);
-    Module1.bba((ct*) (arrays + 5), 3, -1);
-    Module1.baz((cu*) (arrays + 10), 3, -1);
-    Module1.bay((bp*) (arrays + 15), 3, -1);
+    Module1.SetSize((PointerArray*) arrays, 3, -1);
+    Module1.SetSize((TimeArray*) (arrays + 5), 3, -1);
+    Module1.SetSize((ThreadParamsArray*) (arrays + 10), 3, -1);
+    Module1.SetSize((RecordArray*) (arrays + 15), 3, -1);
     for (int k = 0; k < 20; k += 5)
       for (int i = 0; i < (k == 5 ? 6 : 3); i++)
         ((int*) arrays[k + 1])[i] = k * 10 + i + 1;
@@ -67,15 +67,15 @@ public unsafe class SpiderTests
   {
     string path = Path.GetTempFileName();
     nint array = (nint) Module1.@new(20U), archive = (nint) Module1.ArchiveOpen(path, false);
-    Module1.bbb((cr*) array, 3, -1);
-    Module1.SerializePointerArray((cr*) array, (CArchive*) archive);
+    Module1.SetSize((PointerArray*) array, 3, -1);
+    Module1.SerializePointerArray((PointerArray*) array, (CArchive*) archive);
     // A zero count does nothing, even with a null buffer; a nonzero one throws.
     Module1.SerializePointerElements((CArchive*) archive, null, 0);
     Assert.Throws<CInvalidArgException>(() => Module1.SerializePointerElements((CArchive*) archive, null, 2));
     Module1.ArchiveClose((CArchive*) archive);
     File.WriteAllBytes(path, File.ReadAllBytes(path)[..9]);
     archive = (nint) Module1.ArchiveOpen(path, true);
-    Assert.Equal(3, Assert.Throws<CArchiveException>(() => Module1.SerializePointerArray((cr*) array, (CArchive*) archive)).Cause);
+    Assert.Equal(3, Assert.Throws<CArchiveException>(() => Module1.SerializePointerArray((PointerArray*) array, (CArchive*) archive)).Cause);
   }
 
   [Fact]
@@ -92,11 +92,11 @@ public unsafe class SpiderTests
   [Fact]
   public void CompareStrings()
   {
-    ATL.y* strings = (ATL.y*) Module1.@new(8U);
+    ATL.CString* strings = (ATL.CString*) Module1.@new(8U);
     int Compare(string a, string b)
     {
-      Module1.bqu(strings, C(a));
-      Module1.bqu(strings + 1, C(b));
+      Module1.SetString(strings, C(a));
+      Module1.SetString(strings + 1, C(b));
       return Module1.CompareStrings(strings, strings + 1);
     }
     Assert.True(Compare("abc", "abd") < 0);
@@ -129,13 +129,13 @@ public unsafe class SpiderTests
     nint toolBar = Window("toolbar");
     Assert.Equal(("hello", 5000, 1), (Text(toolBar + 240), *(int*) (toolBar + 532), *(int*) (toolBar + 512)));
     *(int*) (toolBar + 532) = 77;
-    Module1.brb((CWnd*) toolBar, 0);
+    Module1.UpdateData((CWnd*) toolBar, 0);
     Assert.Equal("77", Module1.WindowsByName["toolbar"].Control(1001).Text);
 
     string output = Run("type toolbar 1001 10000001\nclick toolbar 1022\ntype toolbar 1001 ten\nclick toolbar 1022\n");
     Assert.Contains("MessageBox: Enter an integer between -1 and 10000000.", output);
     Assert.Contains("MessageBox: Enter an integer.", output);
-    Assert.Equal(0, Module1.brb((CWnd*) Window("toolbar"), 1));
+    Assert.Equal(0, Module1.UpdateData((CWnd*) Window("toolbar"), 1));
   }
 
   [Fact]
@@ -186,7 +186,7 @@ public unsafe class SpiderTests
       + "type settings 1000 300\ntype settings 1002 201\nclick settings 1028\nkey settings 13\nscreen settings\n");
     Assert.Contains("MessageBox: Enter an integer between 1 and 300.", output);
     Assert.Contains("MessageBox: Enter an integer between 5 and 200.", output);
-    Assert.Equal(0, Module1.brb((CWnd*) Window("settings"), 1));
+    Assert.Equal(0, Module1.UpdateData((CWnd*) Window("settings"), 1));
     Assert.Contains(" 256:13,0", Screens(output, "settings")[0].Split('\n')[0]);
   }
 
@@ -196,7 +196,7 @@ public unsafe class SpiderTests
     string output = Run("type register 1000 Alice\ntype register 1001 KEY-1\nscreen register\n");
     Assert.Contains(" 1:0,0", Screens(output, "register")[0].Split('\n')[0]);
     nint dialog = Window("register");
-    Assert.Equal((1, "Alice", "KEY-1"), (Module1.brb((CWnd*) dialog, 1), Text(dialog + 116), Text(dialog + 120)));
+    Assert.Equal((1, "Alice", "KEY-1"), (Module1.UpdateData((CWnd*) dialog, 1), Text(dialog + 116), Text(dialog + 120)));
   }
 
   [Fact]
@@ -204,9 +204,9 @@ public unsafe class SpiderTests
   {
     Run("type save 1000 found.txt\ntype save 1041 Sheet1\nclick save 1018\n");
     nint dialog = Window("save");
-    Assert.Equal((1, "found.txt", "Sheet1", 1), (Module1.brb((CWnd*) dialog, 1), Text(dialog + 116), Text(dialog + 204), *(int*) (dialog + 628)));
+    Assert.Equal((1, "found.txt", "Sheet1", 1), (Module1.UpdateData((CWnd*) dialog, 1), Text(dialog + 116), Text(dialog + 204), *(int*) (dialog + 628)));
     // The member that each control is bound to.
-    Assert.Equal([120, 208, 292, 376, 460, 544, 632], new[] { 1041, 1042, 1000, 1023, 1, 2, 1018 }.Select(id => (int) ((nint) Module1.brr((CWnd*) dialog, id) - dialog)));
+    Assert.Equal([120, 208, 292, 376, 460, 544, 632], new[] { 1041, 1042, 1000, 1023, 1, 2, 1018 }.Select(id => (int) ((nint) Module1.GetDlgItem((CWnd*) dialog, id) - dialog)));
   }
 
   [Fact]
@@ -215,7 +215,7 @@ public unsafe class SpiderTests
     string screen = Screens(Run("size list 1000 400\nscreen list\n"), "list")[0];
     Assert.Contains(" scroll=0 ", screen.Split('\n')[0]);
     Assert.Matches(@"\n  1007 LIST shown check=0 rect=0,0,1000,400 .* 4126:2,620", screen);
-    Assert.Equal(Window("list") + 156, (nint) Module1.brr((CWnd*) Window("list"), 1007));
+    Assert.Equal(Window("list") + 156, (nint) Module1.GetDlgItem((CWnd*) Window("list"), 1007));
   }
 
   [Fact]
