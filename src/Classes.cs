@@ -104,7 +104,7 @@ internal partial class Module1
   private static unsafe readonly AFX_MSGMAP* registerMySoftMessageMap = AFX_MSGMAP.New(
     new AFX_MSGMAP_ENTRY(WM_CREATE, 0U, AfxSig.@is, (delegate* <RegisterMySoft*, tagCREATESTRUCTA*, int>) &Module1.RegisterMySoftOnCreate));
 
-  private static unsafe readonly AFX_MSGMAP* saveEmailMessageMap = AFX_MSGMAP.New();
+  private static unsafe readonly AFX_MSGMAP* emptyMessageMap = AFX_MSGMAP.New();
 
   private static unsafe readonly AFX_MSGMAP* setSysteminiMessageMap = AFX_MSGMAP.New(
     new(WM_SHOWWINDOW, 0U, AfxSig.vbw, (delegate* <SetSystemini*, int, uint, void>) &Module1.SetSysteminiOnShowWindow),
@@ -119,31 +119,29 @@ internal partial class Module1
     new(WM_LBUTTONDOWN, 0U, AfxSig.vwp, (delegate* <CSplitterView*, uint, CPoint, void>) &Module1.SplitterViewOnFirstMouseEvent),
     new(WM_MOUSEMOVE, 0U, AfxSig.vwp, (delegate* <CSplitterView*, uint, CPoint, void>) &Module1.SplitterViewOnSecondMouseEvent));
 
-  private static unsafe readonly AFX_MSGMAP* spiderThreadMessageMap = AFX_MSGMAP.New();
+  internal static unsafe AFX_MSGMAP* ToolBarMessageMap() => Module1.toolBarMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bdb() => Module1.toolBarMessageMap;
+  internal static unsafe AFX_MSGMAP* SplitterMessageMap() => Module1.splitterMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bep() => Module1.splitterMessageMap;
+  internal static unsafe AFX_MSGMAP* ThreadListViewMessageMap() => Module1.threadListViewMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bfa() => Module1.threadListViewMessageMap;
+  internal static unsafe AFX_MSGMAP* RegisterMySoftMessageMap() => Module1.registerMySoftMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bft() => Module1.registerMySoftMessageMap;
+  internal static unsafe AFX_MSGMAP* SaveEmailMessageMap() => Module1.emptyMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bgk() => Module1.saveEmailMessageMap;
+  internal static unsafe AFX_MSGMAP* SetSysteminiMessageMap() => Module1.setSysteminiMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bgz() => Module1.setSysteminiMessageMap;
+  internal static unsafe AFX_MSGMAP* SplitterViewMessageMap() => Module1.splitterViewMessageMap;
 
-  internal static unsafe AFX_MSGMAP* bhz() => Module1.splitterViewMessageMap;
+  internal static unsafe AFX_MSGMAP* SpiderThreadMessageMap() => Module1.emptyMessageMap;
 
-  internal static unsafe AFX_MSGMAP* blx() => Module1.spiderThreadMessageMap;
+  internal static unsafe CRuntimeClass* ToolBarClass() => Module1.toolBarClass;
 
-  internal static unsafe CRuntimeClass* bvc() => Module1.toolBarClass;
+  internal static unsafe CRuntimeClass* ThreadListViewClass() => Module1.threadListViewClass;
 
-  internal static unsafe CRuntimeClass* bse() => Module1.threadListViewClass;
+  internal static unsafe CRuntimeClass* RegisterMySoftClass() => Module1.registerMySoftClass;
 
-  internal static unsafe CRuntimeClass* brk() => Module1.registerMySoftClass;
-
-  internal static unsafe CRuntimeClass* bwq() => Module1.splitterViewClass;
+  internal static unsafe CRuntimeClass* SplitterViewClass() => Module1.splitterViewClass;
 
   /// <summary>A new object of an own class: zeroed, with its class at +0.</summary>
   internal static unsafe T* New<T>(CRuntimeClass* runtimeClass) where T : unmanaged
@@ -157,12 +155,12 @@ internal partial class Module1
     return memory;
   }
 
-  internal static unsafe MyThreadListView* bev(MyThreadListView* view) => Module1.Construct(view, Module1.bse());
+  internal static unsafe MyThreadListView* ThreadListViewConstruct(MyThreadListView* view) => Module1.Construct(view, Module1.ThreadListViewClass());
 
-  internal static unsafe CSplitterView* bhv(CSplitterView* view) => Module1.Construct(view, Module1.bwq());
+  internal static unsafe CSplitterView* SplitterViewConstruct(CSplitterView* view) => Module1.Construct(view, Module1.SplitterViewClass());
 
   /// <summary>The records are 4-byte values, copied as SerializePointerElements copies pointers.</summary>
-  internal static unsafe void bmt(CArchive* ar, int pElements, int nCount)
+  internal static unsafe void SerializeRecordElements(CArchive* ar, int pElements, int nCount)
   {
     Module1.SerializePointerElements(ar, (void**) pElements, nCount);
   }

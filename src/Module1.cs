@@ -28,7 +28,7 @@ internal partial class Module1
     DDX_Control((CDataExchange*) pDX, 1044, (CWnd*) ((nint) toolBar + 548));
   }
 
-  internal static unsafe AFX_MSGMAP* ToolBarGetMessageMap(MyOnTopToolBar* toolBar) => Module1.bdb();
+  internal static unsafe AFX_MSGMAP* ToolBarGetMessageMap(MyOnTopToolBar* toolBar) => Module1.ToolBarMessageMap();
 
   /// <summary>
   /// Hides every option control. This always returns 1.
@@ -328,9 +328,9 @@ internal partial class Module1
     Module1.SendMessageA(*(int*) ((nint) button + 32), 244U, nStyle, bRedraw);
   }
 
-  internal static unsafe CRuntimeClass* ToolBarGetRuntimeClass() => Module1.bvc();
+  internal static unsafe CRuntimeClass* ToolBarGetRuntimeClass() => Module1.ToolBarClass();
 
-  internal static unsafe AFX_MSGMAP* SplitterGetMessageMap(CMySplitter* splitter) => Module1.bep();
+  internal static unsafe AFX_MSGMAP* SplitterGetMessageMap(CMySplitter* splitter) => Module1.SplitterMessageMap();
 
   internal static unsafe void SplitterOnMouse(CMySplitter* splitter, uint nFlags, CPoint point)
   {
@@ -348,7 +348,7 @@ internal partial class Module1
     MyThreadListView* view;
     try
     {
-      view = memory != null ? Module1.bev(memory) : null;
+      view = memory != null ? Module1.ThreadListViewConstruct(memory) : null;
       constructed = true;
     }
     finally
@@ -359,14 +359,14 @@ internal partial class Module1
     return (CObject*) view;
   }
 
-  internal static unsafe CRuntimeClass* ThreadListViewGetRuntimeClass() => Module1.bse();
+  internal static unsafe CRuntimeClass* ThreadListViewGetRuntimeClass() => Module1.ThreadListViewClass();
 
   internal static unsafe void ThreadListViewDoDataExchange(MyThreadListView* view, CDataExchange* pDX)
   {
     DDX_Control((CDataExchange*) pDX, 1007, (CWnd*) ((nint) view + 156));
   }
 
-  internal static unsafe AFX_MSGMAP* ThreadListViewGetMessageMap(MyThreadListView* view) => Module1.bfa();
+  internal static unsafe AFX_MSGMAP* ThreadListViewGetMessageMap(MyThreadListView* view) => Module1.ThreadListViewMessageMap();
 
   /// <summary>
   /// Hides both scroll bars, vertical (1) and horizontal (0), then stretches the list control over
@@ -400,7 +400,7 @@ internal partial class Module1
 
   internal static unsafe void ThreadListViewDefaultHandler(MyThreadListView* view) => Module1.Default((CWnd*) view);
 
-  internal static unsafe CRuntimeClass* RegisterMySoftGetRuntimeClass() => Module1.brk();
+  internal static unsafe CRuntimeClass* RegisterMySoftGetRuntimeClass() => Module1.RegisterMySoftClass();
 
   internal static unsafe void RegisterMySoftDoDataExchange(RegisterMySoft* dialog, CDataExchange* pDX)
   {
@@ -408,7 +408,7 @@ internal partial class Module1
     DDX_Text((CDataExchange*) pDX, 1001, (ATL.CString*) ((nint) dialog + 120));
   }
 
-  internal static unsafe AFX_MSGMAP* RegisterMySoftGetMessageMap(RegisterMySoft* dialog) => Module1.bft();
+  internal static unsafe AFX_MSGMAP* RegisterMySoftGetMessageMap(RegisterMySoft* dialog) => Module1.RegisterMySoftMessageMap();
 
   /// <summary>
   /// Returns 0 to go on creating the window and -1 to cancel when Default returns -1.
@@ -423,7 +423,7 @@ internal partial class Module1
     return Module1.Compare(pstr1, Module1.GetString((ATL.CSimpleString*) pstr2));
   }
 
-  internal static unsafe CRuntimeClass* RegisterMySoftGetBaseClass() => Module1.brk();
+  internal static unsafe CRuntimeClass* RegisterMySoftGetBaseClass() => Module1.RegisterMySoftClass();
 
   internal static unsafe void SaveEmailDoDataExchange(SaveEmail* dialog, CDataExchange* pDX)
   {
@@ -441,7 +441,7 @@ internal partial class Module1
     DDX_Control((CDataExchange*) pDX, 1018, (CWnd*) ((nint) dialog + 632));
   }
 
-  internal static unsafe AFX_MSGMAP* SaveEmailGetMessageMap(SaveEmail* dialog) => Module1.bgk();
+  internal static unsafe AFX_MSGMAP* SaveEmailGetMessageMap(SaveEmail* dialog) => Module1.SaveEmailMessageMap();
 
   internal static unsafe void SaveEmailEmptyHandler(SaveEmail* dialog)
   {
@@ -510,7 +510,7 @@ internal partial class Module1
     DDX_Text((CDataExchange*) pDX, 1036, (ATL.CString*) ((nint) dialog + 276));
   }
 
-  internal static unsafe AFX_MSGMAP* SetSysteminiGetMessageMap(SetSystemini* dialog) => Module1.bgz();
+  internal static unsafe AFX_MSGMAP* SetSysteminiGetMessageMap(SetSystemini* dialog) => Module1.SetSysteminiMessageMap();
 
   internal static unsafe int SetSysteminiOnInitDialog(SetSystemini* dialog)
   {
@@ -519,7 +519,7 @@ internal partial class Module1
     return 1;
   }
 
-  internal static unsafe void SetSysteminiOnApply(SetSystemini* dialog) => Module1.bhg(dialog);
+  internal static unsafe void SetSysteminiOnApply(SetSystemini* dialog) => Module1.SetSysteminiApply(dialog);
 
   internal static unsafe int SetSysteminiWindowProc(
     SetSystemini* dialog,
@@ -533,10 +533,10 @@ internal partial class Module1
   internal static unsafe void SetSysteminiOnShowWindow(SetSystemini* dialog, int bShow, uint nStatus)
   {
     Module1.Default((CWnd*) dialog);
-    // bhg, the same call OnApply makes, runs here only while the number at +116 is still 0.
+    // SetSysteminiApply, the same call OnApply makes, runs here only while the number at +116 is still 0.
     if (*(int*) ((nint) dialog + 116) != 0)
       return;
-    Module1.bhg(dialog);
+    Module1.SetSysteminiApply(dialog);
   }
 
   internal static unsafe void SetSysteminiEmptyHandler(SetSystemini* dialog)
@@ -596,7 +596,7 @@ internal partial class Module1
     CSplitterView* view;
     try
     {
-      view = memory != null ? Module1.bhv(memory) : null;
+      view = memory != null ? Module1.SplitterViewConstruct(memory) : null;
       constructed = true;
     }
     finally
@@ -607,9 +607,9 @@ internal partial class Module1
     return (CObject*) view;
   }
 
-  internal static unsafe CRuntimeClass* SplitterViewGetRuntimeClass() => Module1.bwq();
+  internal static unsafe CRuntimeClass* SplitterViewGetRuntimeClass() => Module1.SplitterViewClass();
 
-  internal static unsafe AFX_MSGMAP* SplitterViewGetMessageMap(CSplitterView* view) => Module1.bhz();
+  internal static unsafe AFX_MSGMAP* SplitterViewGetMessageMap(CSplitterView* view) => Module1.SplitterViewMessageMap();
 
   internal static unsafe void SplitterViewOnDraw(CSplitterView* view, CDC* pDC)
   {
@@ -626,10 +626,10 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// bih runs at process exit. Functions registered with atexit run in reverse order of
+  /// ExitCleanup runs at process exit. Functions registered with atexit run in reverse order of
   /// registration.
   /// </summary>
-  internal static unsafe void RegisterExitCleanup() => Module1._atexit_m((delegate* <void>) &Module1.bih);
+  internal static unsafe void RegisterExitCleanup() => Module1._atexit_m((delegate* <void>) &Module1.ExitCleanup);
 
   internal static unsafe void SerializePointerArray(PointerArray* array, CArchive* archive)
   {
@@ -806,18 +806,18 @@ internal partial class Module1
 
   /// <summary>
   /// lparam points to the thread parameters. Their first int is the window that receives the
-  /// messages, and the int at +8 is passed on as the first argument to bly.
+  /// messages, and the int at +8 is passed on as the first argument to SpiderRun.
   /// </summary>
   internal static unsafe uint SpiderThreadProc(void* lparam)
   {
-    Module1.bly(*(int*) ((nint) lparam + 8), (tagThreadParams*) lparam);
+    Module1.SpiderRun(*(int*) ((nint) lparam + 8), (tagThreadParams*) lparam);
     // Message 2025 reports completion. SendMessage blocks this thread until the window has handled
     // it, so lparam must stay valid until then.
     Module1.SendMessageA(*(int*) lparam, 2025U, 0U, lparam);
     return 0;
   }
 
-  internal static unsafe AFX_MSGMAP* SpiderThreadGetMessageMap(CSpiderThread* thread) => Module1.blx();
+  internal static unsafe AFX_MSGMAP* SpiderThreadGetMessageMap(CSpiderThread* thread) => Module1.SpiderThreadMessageMap();
 
   /// <summary>
   /// Copies the line into the string at +32 of the parameters and notifies the window with message
@@ -845,6 +845,6 @@ internal partial class Module1
     {
       Module1.SetSize(array, (int) Module1.ReadCount(archive), -1);
     }
-    Module1.bmt(archive, *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
+    Module1.SerializeRecordElements(archive, *(int*) ((nint) array + 4), *(int*) ((nint) array + 8));
   }
 }

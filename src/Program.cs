@@ -11,7 +11,7 @@ internal struct CMainFrame { }
 /// </summary>
 internal partial class Module1
 {
-  // The lines that the spiders reported; bih destroys the list at exit.
+  // The lines that the spiders reported; ExitCleanup destroys the list at exit.
   internal static unsafe readonly CSortableStringArraySE* foundLines = (CSortableStringArraySE*) Module1.@new((uint) sizeof(CSortableStringArraySE));
 
   private static unsafe readonly CRuntimeClass* mainFrameClass = CRuntimeClass.New(
@@ -49,12 +49,12 @@ internal partial class Module1
     return 0;
   }
 
-  internal static unsafe void bih() => Module1.SortableStringArrayDestroy(Module1.foundLines);
+  internal static unsafe void ExitCleanup() => Module1.SortableStringArrayDestroy(Module1.foundLines);
 
   internal static unsafe int Main(string[] args)
   {
     CMainFrame* frame = Module1.New<CMainFrame>(Module1.mainFrameClass);
-    MyOnTopToolBar* toolBar = Module1.New<MyOnTopToolBar>(Module1.bvc());
+    MyOnTopToolBar* toolBar = Module1.New<MyOnTopToolBar>(Module1.ToolBarClass());
     CMySplitter* splitter = Module1.New<CMySplitter>(Module1.splitterClass);
     CFormView* list = (CFormView*) ((delegate* <CObject*>) Module1.ThreadListViewGetRuntimeClass()->m_pfnCreateObject)();
     CFormView* view = (CFormView*) ((delegate* <CObject*>) Module1.SplitterViewGetRuntimeClass()->m_pfnCreateObject)();
@@ -69,7 +69,7 @@ internal partial class Module1
       Module1.Create(list, null, (sbyte*) listName, 0U, null, (CWnd*) splitter, 0U, null);
       Module1.Create(view, null, (sbyte*) viewName, 0U, null, (CWnd*) splitter, 0U, null);
       Module1.CWndCreate((CWnd*) Module1.New<SetSystemini>(Module1.setSysteminiClass), (sbyte*) settingsName, (CWnd*) frame);
-      Module1.CWndCreate((CWnd*) Module1.New<RegisterMySoft>(Module1.brk()), (sbyte*) registerName, (CWnd*) frame);
+      Module1.CWndCreate((CWnd*) Module1.New<RegisterMySoft>(Module1.RegisterMySoftClass()), (sbyte*) registerName, (CWnd*) frame);
       Module1.CWndCreate((CWnd*) Module1.New<SaveEmail>(Module1.saveEmailClass), (sbyte*) saveName, (CWnd*) frame);
     }
     Module1.ShowWindow((CWnd*) frame, 1);

@@ -4,7 +4,7 @@ internal partial class Module1
   /// Applies the settings dialog. While the first number at +116 is still 0 the dialog has never been
   /// loaded, so it only loads; otherwise the controls are validated and written to system.ini first.
   /// </summary>
-  internal static unsafe void bhg(SetSystemini* dialog)
+  internal static unsafe void SetSysteminiApply(SetSystemini* dialog)
   {
     if (*(int*) ((nint) dialog + 116) != 0)
     {

@@ -13,7 +13,7 @@ internal partial class Module1
   /// its host, each page once. Every e-mail address not reported before goes out as a line; a page
   /// that fails to load is skipped.
   /// </summary>
-  internal static unsafe void bly(int thread, tagThreadParams* pThreadParams)
+  internal static unsafe void SpiderRun(int thread, tagThreadParams* pThreadParams)
   {
     if (!Uri.TryCreate(Marshal.PtrToStringUTF8((nint) Module1.GetString((ATL.CSimpleString*) ((nint) pThreadParams + 4))), UriKind.Absolute, out Uri start))
       return;
